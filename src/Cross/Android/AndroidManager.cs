@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace Cross.Android {
+	public class AndroidManager : SingletonDontDestroy<AndroidManager> {}
+}

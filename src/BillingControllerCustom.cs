@@ -1,10 +1,11 @@
 using UnityEngine;
 using Cross.Android;
 using Cross;
+using ObveZa.MonoBehaviour.WWW.Json;
 
 public class BillingControllerCustom : BillingController {
 
-	public override void Success (Cross.JsonOperation jo)
+	public override void Success (JsonOperation jo)
 	{
 		switch (billingProductId) {
 		case BillingProductId.diamond1:

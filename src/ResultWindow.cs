@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Com.P31.RestKit.Kakapax.Guacamole;
 
 public class ResultWindow : MonoBehaviour {
 	public Score score;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Cross;
 using Cross.Android;
+using ObveZa.MonoBehaviour.WWW.Json;
 
 public class TweetButtonCustom : TweetButton
 {

@@ -1,0 +1,13 @@
+namespace Cross {
+	public enum BillingProductId {
+		diamond1,
+		diamond2,
+		diamond3,
+		diamond4,
+		diamond5,
+		diamond6,
+		stageunlock,
+		continueticket,
+		lifepoint,
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class RankingManager : MonoBehaviour {
+	public static bool stageSelectToRankingFlag;
+}

@@ -5,6 +5,11 @@ using Xunit;
 public class TitleTests : GameTest {
 	private const string Days = "Title/LoginBonus/Panel/Window/Days/";
 
+	private static void BonusWindowOpens(string bonus) {
+		Window window = Find<Window>("Title/" + bonus + "/Panel/Window");
+		Until(() => window.openFlag);
+	}
+
 	[Fact]
 	public void TitleWindowOpensAfterAFifthOfASecond_AndItsButtonsWork() {
 		Application.LoadLevelAsync("Start");
@@ -24,8 +29,7 @@ public class TitleTests : GameTest {
 		Environment.SetEnvironmentVariable("LANG", "ja_JP.UTF-8");
 		SaveData.instance.data.totalLoginDay = 4;
 		Boot();
-		Window window = Find<Window>("Title/LoginBonus/Panel/Window");
-		Until(() => window.openFlag);
+		BonusWindowOpens("LoginBonus");
 		Assert.Equal(1f, Find<UISprite>("Title/LoginBonus/Panel/Logo").alpha, 1);
 		Assert.Equal("通算ログイン5日目", Find<UILabel>("Title/LoginBonus/Panel/Window/Total").text);
 		Assert.Equal("連続ログイン1日目", Find<UILabel>("Title/LoginBonus/Panel/Window/Continue").text);
@@ -42,20 +46,17 @@ public class TitleTests : GameTest {
 	public void ConsecutiveDaysCountUp_AndABrokenStreakGoesBackToDayOne() {
 		server.now = new DateTime(2026, 12, 13, 9, 0, 0);
 		Boot();
-		Window window = Find<Window>("Title/LoginBonus/Panel/Window");
-		Until(() => window.openFlag);
+		BonusWindowOpens("LoginBonus");
 		SaveData.instance.data.continueLoginTotal = 2;
 		server.now = new DateTime(2026, 12, 14, 9, 0, 0);
 		Go("Title");
-		window = Find<Window>("Title/LoginBonus/Panel/Window");
-		Until(() => window.openFlag);
+		BonusWindowOpens("LoginBonus");
 		Assert.Equal("Day 3 consecutive login.", Find<UILabel>("Title/LoginBonus/Panel/Window/Continue").text);
 		Assert.Equal(2, SaveData.instance.data.diamondPoint);
 		Assert.Equal("You got cat food x2!", Find<UILabel>("Title/LoginBonus/Panel/Window/Item").text);
 		server.now = new DateTime(2026, 12, 16, 9, 0, 0);
 		Go("Title");
-		window = Find<Window>("Title/LoginBonus/Panel/Window");
-		Until(() => window.openFlag);
+		BonusWindowOpens("LoginBonus");
 		Assert.Equal(1, SaveData.instance.data.continueLoginTotal);
 		Assert.Equal(3, SaveData.instance.data.totalLoginDay);
 	}
@@ -70,8 +71,7 @@ public class TitleTests : GameTest {
 		Until(() => SaveData.instance.data.continueLoginTotal == 2);
 		SaveData.instance.data.continueLoginTotalCat = 2;
 		Go("Title");
-		Window cat = Find<Window>("Title/CatBonus/Panel/Window");
-		Until(() => cat.openFlag);
+		BonusWindowOpens("CatBonus");
 		Frames(60);
 		Assert.False(Engine.Find("Title/LoginBonus/Panel").activeSelf);
 		Assert.Equal(2, SaveData.instance.data.totalLoginDay);

@@ -140,9 +140,11 @@ public class GameServer {
 			codes.Remove(from);
 			return ok;
 		}
-		case "battle/loadDateTime":
-			return new JsonObject { ["dt_y"] = Now.Year.ToString(), ["dt_M"] = Now.Month.ToString(), ["dt_d"] = Now.Day.ToString(),
-				["dt_h"] = Now.Hour.ToString(), ["dt_m"] = Now.Minute.ToString(), ["dt_s"] = Now.Second.ToString() };
+		case "battle/loadDateTime": {
+			DateTime t = Now;
+			return new JsonObject { ["dt_y"] = t.Year.ToString(), ["dt_M"] = t.Month.ToString(), ["dt_d"] = t.Day.ToString(),
+				["dt_h"] = t.Hour.ToString(), ["dt_m"] = t.Minute.ToString(), ["dt_s"] = t.Second.ToString() };
+		}
 		case "battle/LoadCurrentEvent":
 			return new JsonObject { ["EventInfoBean"] = seed["event"].DeepClone() };
 		case "battle/insertEventUserScore":

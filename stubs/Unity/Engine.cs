@@ -26,11 +26,10 @@ namespace UnityEngine {
 			if(o != null) Engine.destroyQueue.Add(o);
 		}
 		public static void DontDestroyOnLoad(Object o) {
-			GameObject go = o as GameObject ?? ((Component)o).gameObject;
-			go.keep = true;
+			Engine.Owner(o).keep = true;
 		}
 		public static T Instantiate<T>(T original) where T : Object {
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			GameObject source = Engine.Owner(original);
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = Engine.Clone(source, map);
 			clone.name = source.name + "(Clone)";
@@ -162,7 +161,7 @@ namespace UnityEngine {
 			if(loading != null && loading.allowSceneActivation) {
 				AsyncOperation op = loading;
 				loading = null;
-				foreach(GameObject root in objects.Where(o => o.transform.parent == null && !o.keep).ToList()) DestroyNow(root);
+				foreach(GameObject root in Roots.Where(o => !o.keep)) DestroyNow(root);
 				scenes[op.sceneName]();
 				Application.loadedLevelName = op.sceneName;
 				op.isDone = true;
@@ -195,11 +194,14 @@ namespace UnityEngine {
 			keyDown = KeyCode.None;
 		}
 
+		private static List<GameObject> Roots { get { return objects.Where(o => o.transform.parent == null).ToList(); } }
+		internal static GameObject Owner(Object o) { return o as GameObject ?? ((Component)o).gameObject; }
+
 		private static bool Runs(Behaviour b) { return b.enabled && !b.destroyed && b.gameObject.activeInHierarchy; }
 
 		/// <summary>The object at a path of names from its root, e.g. "Title/Window/Close" (the first that has the whole path).</summary>
 		public static GameObject Find(string path) {
-			Transform t = Find(objects.Where(o => o.transform.parent == null).Select(o => o.transform), path.Split('/'), 0);
+			Transform t = Find(Roots.Select(o => o.transform), path.Split('/'), 0);
 			return t == null ? null : t.gameObject;
 		}
 		private static Transform Find(IEnumerable<Transform> candidates, string[] names, int i) {
@@ -221,7 +223,7 @@ namespace UnityEngine {
 		/// <summary>Each active object's path with its label's text and its sprite's name and alpha.</summary>
 		public static string Render() {
 			var text = new StringBuilder();
-			foreach(GameObject root in objects.Where(o => o.transform.parent == null).ToList()) Render(root.transform, root.name, text);
+			foreach(GameObject root in Roots) Render(root.transform, root.name, text);
 			return text.ToString();
 		}
 		private static void Render(Transform t, string path, StringBuilder text) {
@@ -237,7 +239,7 @@ namespace UnityEngine {
 
 		/// <summary>Back to an empty world (tests).</summary>
 		public static void Reset() {
-			foreach(GameObject root in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(root);
+			foreach(GameObject root in Roots) DestroyNow(root);
 			destroyQueue.Clear();
 			coroutines.Clear();
 			loading = null;

@@ -154,7 +154,7 @@ public static class Scenes {
 
 	private static void BuildGame() {
 		GameObject game = Root("Game");
-		// ResultWindow first: it hides itself at Awake, before GameManager's OnEnable
+		// ResultWindow hides itself at Awake, before GameManager's Start
 		ResultWindow result = Add<ResultWindow>(game, "ResultWindow");
 		result.Filter = Sprite(game, "Filter", "filter").gameObject;
 		result.scoreLabel = Label(result.gameObject, "ScoreLabel", "");

@@ -287,6 +287,7 @@ public class EventWindow : MonoBehaviour
             int mm = int.Parse(eventEndTime.Substring(3, 2));
             int ss = int.Parse(eventEndTime.Substring(6, 2));
             DateTime end = new DateTime(int.Parse(serverDateTime.dt_y), HH, mm);
+            if (end < now) end = end.AddYears(1);
             TimeSpan tm = end - now;
             int daysLeft = tm.Days;
             int hour = daysLeft * 24 + ss - int.Parse(serverDateTime.dt_h);
@@ -365,11 +366,11 @@ public class EventWindow : MonoBehaviour
 
     private void OnSuccessLoadWebDateTime(JsonOperation jo)
     {
-        if (operation.GetJson<ServerDateTime>() == null)
+        if (jo.GetJson<ServerDateTime>() == null)
         {
             return;
         }
-        serverDateTime = operation.GetJson<ServerDateTime>();
+        serverDateTime = jo.GetJson<ServerDateTime>();
         InitEventButtonDate();
         eventWindow.openFlag = true;
     }
@@ -453,12 +454,12 @@ public class EventWindow : MonoBehaviour
 
     private void OnSuccessLoadWebDateTime2(JsonOperation jo)
     {
-        if (operation.GetJson<ServerDateTime>() == null)
+        if (jo.GetJson<ServerDateTime>() == null)
         {
             SetEventNon();
             return;
         }
-        serverDateTime = operation.GetJson<ServerDateTime>();
+        serverDateTime = jo.GetJson<ServerDateTime>();
         eventOpenFlag = CheckEventBetween();
         if (CheckEventDispBetween())
         {
@@ -499,14 +500,18 @@ public class EventWindow : MonoBehaviour
         DateTime start = new DateTime(int.Parse(serverDateTime.dt_y), HHtstart, mmstart);
 
         DateTime now = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
+        if (end < start && now < start)
+            start = start.AddYears(-1);
+        else if (end < start)
+            end = end.AddYears(1);
 
         if (now >= start && now <= end)
         {
-            if (mmstart == int.Parse(serverDateTime.dt_d) && ssstart > int.Parse(serverDateTime.dt_h))
+            if (HHtstart == int.Parse(serverDateTime.dt_M) && mmstart == int.Parse(serverDateTime.dt_d) && ssstart > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (mm == int.Parse(serverDateTime.dt_d) && ss <= int.Parse(serverDateTime.dt_h))
+            if (HH == int.Parse(serverDateTime.dt_M) && mm == int.Parse(serverDateTime.dt_d) && ss <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
@@ -527,14 +532,18 @@ public class EventWindow : MonoBehaviour
         DateTime start = new DateTime(int.Parse(serverDateTime.dt_y), HHtstart, mmstart);
 
         DateTime now = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
+        if (end < start && now < start)
+            start = start.AddYears(-1);
+        else if (end < start)
+            end = end.AddYears(1);
 
         if (now >= start && now <= end)
         {
-            if (mmstart == int.Parse(serverDateTime.dt_d) && ssstart > int.Parse(serverDateTime.dt_h))
+            if (HHtstart == int.Parse(serverDateTime.dt_M) && mmstart == int.Parse(serverDateTime.dt_d) && ssstart > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (mm == int.Parse(serverDateTime.dt_d) && ss <= int.Parse(serverDateTime.dt_h))
+            if (HH == int.Parse(serverDateTime.dt_M) && mm == int.Parse(serverDateTime.dt_d) && ss <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }

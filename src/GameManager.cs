@@ -20,7 +20,6 @@ public class GameManager : MonoBehaviour
 
     void OnEnable()
     {
-        Init();
     }
     void Start()
     {
@@ -120,13 +119,14 @@ public class GameManager : MonoBehaviour
                 if (menuWindow.openFlag)
                 {
                     menuWindow.Close();
+                    StopFinish();
                 }
                 else
                 {
                     menuWindow.Open();
+                    Stop();
                 }
             }
-            Stop();
         }
     }
 }

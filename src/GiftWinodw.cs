@@ -90,7 +90,7 @@ public class GiftWinodw : MonoBehaviour
 
 	private void GetListSuccess (JsonOperation jo)
 	{
-		Data data = jsonOperation.GetJson<Data>();
+		Data data = jo.GetJson<Data>();
 	
 		CreateIndex(data);
 		for(int i=0; i<indexList.Count; ++i){
@@ -132,7 +132,7 @@ public class GiftWinodw : MonoBehaviour
 	
 	private void GetHistorySuccess (JsonOperation jo)
 	{
-		Data data = jsonOperation.GetJson<Data>();
+		Data data = jo.GetJson<Data>();
 
 		CreateIndex(data);
 		for(int i=0; i<indexList.Count; ++i){
@@ -209,7 +209,7 @@ public class GiftWinodw : MonoBehaviour
 
 	private void UpdateDragCollider ()
 	{
-		dragCollider.transform.localScale = new Vector3(dragCollider.transform.localScale.x, indexHeight * indexList.Count, dragCollider.transform.localScale.x); 
+		dragCollider.transform.localScale = new Vector3(dragCollider.transform.localScale.x, indexHeight * indexList.Count, dragCollider.transform.localScale.z); 
 	}
 
 	private void ClickOpenButton ()

@@ -42,11 +42,13 @@ public class TweetButtonCustom : TweetButton
 			return;
 		}
 
+		string textJa = this.text;
 		if(!MainManager.instance.GetLanguageIsJapanese(false))
 		{
 			this.text = this.textEn;
 		}
 		base.OnClick ();
+		this.text = textJa;
 	}
 
 	private void TweetResult(string result)

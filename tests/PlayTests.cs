@@ -3,7 +3,7 @@ using Xunit;
 
 public class PlayTests : GameTest {
 	[Fact]
-	public void PlayStartsClean_ReleasesScoreWithTheCombo_AndEscapeTogglesTheMenu() {
+	public void PlayStartsClean_ReleasesScoreWithTheCombo_AndEscapePausesWithTheMenu() {
 		Boot("Game");
 		BlockManager board = Find<BlockManager>("Game/Board");
 		Window menu = Find<Window>("Game/Menu");
@@ -17,11 +17,14 @@ public class PlayTests : GameTest {
 		board.Release(4);
 		Assert.Equal(30 + 40 * 2, Find<Score>("Game/Score").currentValue);
 		Assert.Equal("8", Find<UILabel>("Game/Effect/Label").text);
+		TimeGauge gauge = Find<TimeGauge>("Game/TimeGauge");
+		gauge.stop = false;
 		Engine.Step(KeyCode.Escape);
 		Assert.True(menu.openFlag);
-		Assert.True(board.stopFlag && Find<TimeGauge>("Game/TimeGauge").stop);
+		Assert.True(board.stopFlag && gauge.stop);
 		Engine.Step(KeyCode.Escape);
 		Assert.False(menu.openFlag);
+		Assert.False(board.stopFlag || gauge.stop);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Text.Json.Nodes;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -53,10 +54,13 @@ public class StageSelectTests : GameTest {
 	public void TheEventWindow_ShowsTodaysStage_AndTheCurrentEvent() {
 		Boot("StageSelect000");
 		Assert.True(Engine.Find(Buttons + "TuesdayButton").activeSelf);
-		Until(() => Engine.Find(Buttons + "EventButton").activeSelf);
+		// opened while the scene's own event check is on its way: both answers arrive in one frame
 		Engine.Click("StageSelect000/Event/OpenButton");
+		Thread.Sleep(300);
 		MessageWindow window = Find<MessageWindow>("StageSelect000/Event/Window");
-		Until(() => window.openFlag);
+		Until(() => window.openFlag && Engine.Find(Buttons + "EventButton").activeSelf);
+		Engine.Click("StageSelect000/Event/OpenButton");
+		Until(() => Find<UILabel>(Buttons + "EventButton/Date").text != "");
 		Assert.Equal("14 hours left", Find<UILabel>(Buttons + "MondayButton/Date").text);
 		Assert.True(Find<BoxCollider>(Buttons + "MondayButton").enabled);
 		Assert.False(Engine.Find(Buttons + "TuesdayButton").activeSelf);
@@ -68,7 +72,7 @@ public class StageSelectTests : GameTest {
 	}
 
 	[Fact]
-	public void AnEventOutsideItsDates_IsNotShown() {
+	public void AnEvent_IsShownOnlyWithinItsDates_AlsoAcrossTheNewYear() {
 		server.now = new DateTime(2026, 12, 31, 23, 30, 0);
 		Boot("StageSelect000");
 		Frames(60);
@@ -78,6 +82,23 @@ public class StageSelectTests : GameTest {
 		Frames(60);
 		Assert.False(Engine.Find(Buttons + "EventButton").activeSelf);
 		Assert.False(Engine.Find("StageSelect000/Event/EventWorld").activeSelf);
+
+		JsonNode saved = server.seed["event"].DeepClone();
+		server.seed["event"]["ttlStartDatetime"] = "12-20-00";
+		server.seed["event"]["eventStartDatetime"] = "12-20-00";
+		server.seed["event"]["ttlEndDatetime"] = "01-10-23";
+		server.seed["event"]["eventEndDatetime"] = "01-10-23";
+		server.now = new DateTime(2026, 12, 28, 10, 0, 0);
+		try {
+			Go("StageSelect000");
+			Until(() => Engine.Find(Buttons + "EventButton").activeSelf);
+		} finally {
+			server.seed["event"] = saved;
+		}
+		Engine.Click("StageSelect000/Event/OpenButton");
+		window = Find<MessageWindow>("StageSelect000/Event/Window");
+		Until(() => window.openFlag);
+		Assert.Equal("13 days left", Find<UILabel>(Buttons + "EventButton/Date").text);
 	}
 
 	[Fact]

@@ -50,7 +50,7 @@ public class GameServer {
 			while(true) {
 				TcpClient client;
 				try { client = await listener.AcceptTcpClientAsync(); } catch(Exception) { return; }
-				_ = Task.Run(() => Serve(client));
+				new Thread(() => { try { Serve(client); } catch(IOException) {} }) { IsBackground = true }.Start();
 			}
 		});
 	}

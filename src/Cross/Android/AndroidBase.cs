@@ -13,53 +13,53 @@ namespace Cross.Android {
 	//------- property ----------
 		private static AndroidJavaObject AJO {
 			get {
-				if((Object)Instance == null) return null;
-				return ((AndroidBase<T>)Instance).ajo;
+				if(Instance == null) return null;
+				return Instance.ajo;
 			}
 		}
 		protected static bool ExistAndroidJavaObject {
 			get {
-				if((Object)Instance == null) return false;
-				if(((AndroidBase<T>)Instance).ajo == null) {
+				if(Instance == null) return false;
+				if(Instance.ajo == null) {
 					try {
-						((AndroidBase<T>)Instance).ajo = new AndroidJavaObject(AndroidBase<T>.Instance.ClassName);
+						Instance.ajo = new AndroidJavaObject(Instance.ClassName);
 					} catch {
 						return false;
 					}
 				}
-				return(((AndroidBase<T>)Instance).ajo == null) == false;
+				return Instance.ajo != null;
 			}
 		}
 		private static AndroidJavaObject AJC {
 			get {
-				if((Object)Instance == null) return null;
-				return ((AndroidBase<T>)Instance).ajc;
+				if(Instance == null) return null;
+				return Instance.ajc;
 			}
 		}
 		protected static bool ExistAndroidJavaClass {
 			get {
-				if((Object)Instance == null) return false;
-				if(((AndroidBase<T>)Instance).ajc == null) {
+				if(Instance == null) return false;
+				if(Instance.ajc == null) {
 					try {
-						((AndroidBase<T>)Instance).ajc = new AndroidJavaClass(AndroidBase<T>.Instance.ClassName);
+						Instance.ajc = new AndroidJavaClass(Instance.ClassName);
 					} catch {
 						return false;
 					}
 				}
-				return(((AndroidBase<T>)Instance).ajc == null) == false;
+				return Instance.ajc != null;
 			}
 		}
 	//------- static ----------
 		protected static void Call(string methodName, params object[] args) {
 			if(ExistAndroidJavaObject == false) return;
 			try {
-				AndroidBase<T>.AJO.Call(methodName, args);
+				AJO.Call(methodName, args);
 			} catch{}
 		}
 		protected static U Call<U>(string methodName, params object[] args) {
 			if(ExistAndroidJavaObject == false) return default(U);
 			try {
-				return AndroidBase<T>.AJO.Call<U>(methodName, args);
+				return AJO.Call<U>(methodName, args);
 			} catch {
 				return default(U);
 			}
@@ -67,13 +67,13 @@ namespace Cross.Android {
 		protected static void CallStatic(string methodName, params object[] args) {
 			if(ExistAndroidJavaClass == false) return;
 			try {
-				AndroidBase<T>.AJC.CallStatic(methodName, args);
+				AJC.CallStatic(methodName, args);
 			} catch{}
 		}
 		protected static U CallStatic<U>(string methodName, params object[] args) {
 			if(ExistAndroidJavaClass == false) return default(U);
 			try {
-				return AndroidBase<T>.AJC.CallStatic<U>(methodName, args);
+				return AJC.CallStatic<U>(methodName, args);
 			} catch {
 				return default(U);
 			}

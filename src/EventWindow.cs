@@ -283,14 +283,14 @@ public class EventWindow : MonoBehaviour
         }
         if (eventEndTime != "non" && eventOpenFlag)
         {
-            int HH = int.Parse(eventEndTime.Substring(0, 2));
-            int mm = int.Parse(eventEndTime.Substring(3, 2));
-            int ss = int.Parse(eventEndTime.Substring(6, 2));
-            DateTime end = new DateTime(int.Parse(serverDateTime.dt_y), HH, mm);
+            int endMonth = int.Parse(eventEndTime.Substring(0, 2));
+            int endDay = int.Parse(eventEndTime.Substring(3, 2));
+            int endHour = int.Parse(eventEndTime.Substring(6, 2));
+            DateTime end = new DateTime(int.Parse(serverDateTime.dt_y), endMonth, endDay);
             if (end < now) end = end.AddYears(1);
             TimeSpan tm = end - now;
             int daysLeft = tm.Days;
-            int hour = daysLeft * 24 + ss - int.Parse(serverDateTime.dt_h);
+            int hour = daysLeft * 24 + endHour - int.Parse(serverDateTime.dt_h);
             string zikan = MainManager.instance.GetLanguageIsJapanese() ? "時間" : " hours left";
 
             if (hour >= 24)
@@ -490,14 +490,14 @@ public class EventWindow : MonoBehaviour
 
     private bool CheckEventBetween()
     {
-        int HH = int.Parse(eventEndTime.Substring(0, 2));
-        int mm = int.Parse(eventEndTime.Substring(3, 2));
-        int ss = int.Parse(eventEndTime.Substring(6, 2));
-        int HHtstart = int.Parse(eventStartTime.Substring(0, 2));
-        int mmstart = int.Parse(eventStartTime.Substring(3, 2));
-        int ssstart = int.Parse(eventStartTime.Substring(6, 2));
-        DateTime end = new DateTime(int.Parse(serverDateTime.dt_y), HH, mm);
-        DateTime start = new DateTime(int.Parse(serverDateTime.dt_y), HHtstart, mmstart);
+        int endMonth = int.Parse(eventEndTime.Substring(0, 2));
+        int endDay = int.Parse(eventEndTime.Substring(3, 2));
+        int endHour = int.Parse(eventEndTime.Substring(6, 2));
+        int startMonth = int.Parse(eventStartTime.Substring(0, 2));
+        int startDay = int.Parse(eventStartTime.Substring(3, 2));
+        int startHour = int.Parse(eventStartTime.Substring(6, 2));
+        DateTime end = new DateTime(int.Parse(serverDateTime.dt_y), endMonth, endDay);
+        DateTime start = new DateTime(int.Parse(serverDateTime.dt_y), startMonth, startDay);
 
         DateTime now = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
         if (end < start && now < start)
@@ -507,11 +507,11 @@ public class EventWindow : MonoBehaviour
 
         if (now >= start && now <= end)
         {
-            if (HHtstart == int.Parse(serverDateTime.dt_M) && mmstart == int.Parse(serverDateTime.dt_d) && ssstart > int.Parse(serverDateTime.dt_h))
+            if (startMonth == int.Parse(serverDateTime.dt_M) && startDay == int.Parse(serverDateTime.dt_d) && startHour > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (HH == int.Parse(serverDateTime.dt_M) && mm == int.Parse(serverDateTime.dt_d) && ss <= int.Parse(serverDateTime.dt_h))
+            if (endMonth == int.Parse(serverDateTime.dt_M) && endDay == int.Parse(serverDateTime.dt_d) && endHour <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
@@ -522,14 +522,14 @@ public class EventWindow : MonoBehaviour
 
     private bool CheckEventDispBetween()
     {
-        int HH = int.Parse(eventDispEndTime.Substring(0, 2));
-        int mm = int.Parse(eventDispEndTime.Substring(3, 2));
-        int ss = int.Parse(eventDispEndTime.Substring(6, 2));
-        int HHtstart = int.Parse(eventDispStartTime.Substring(0, 2));
-        int mmstart = int.Parse(eventDispStartTime.Substring(3, 2));
-        int ssstart = int.Parse(eventDispStartTime.Substring(6, 2));
-        DateTime end = new DateTime(int.Parse(serverDateTime.dt_y), HH, mm);
-        DateTime start = new DateTime(int.Parse(serverDateTime.dt_y), HHtstart, mmstart);
+        int endMonth = int.Parse(eventDispEndTime.Substring(0, 2));
+        int endDay = int.Parse(eventDispEndTime.Substring(3, 2));
+        int endHour = int.Parse(eventDispEndTime.Substring(6, 2));
+        int startMonth = int.Parse(eventDispStartTime.Substring(0, 2));
+        int startDay = int.Parse(eventDispStartTime.Substring(3, 2));
+        int startHour = int.Parse(eventDispStartTime.Substring(6, 2));
+        DateTime end = new DateTime(int.Parse(serverDateTime.dt_y), endMonth, endDay);
+        DateTime start = new DateTime(int.Parse(serverDateTime.dt_y), startMonth, startDay);
 
         DateTime now = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
         if (end < start && now < start)
@@ -539,11 +539,11 @@ public class EventWindow : MonoBehaviour
 
         if (now >= start && now <= end)
         {
-            if (HHtstart == int.Parse(serverDateTime.dt_M) && mmstart == int.Parse(serverDateTime.dt_d) && ssstart > int.Parse(serverDateTime.dt_h))
+            if (startMonth == int.Parse(serverDateTime.dt_M) && startDay == int.Parse(serverDateTime.dt_d) && startHour > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (HH == int.Parse(serverDateTime.dt_M) && mm == int.Parse(serverDateTime.dt_d) && ss <= int.Parse(serverDateTime.dt_h))
+            if (endMonth == int.Parse(serverDateTime.dt_M) && endDay == int.Parse(serverDateTime.dt_d) && endHour <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }

@@ -192,8 +192,8 @@ public class LoginBonus : MonoBehaviour {
         count = i + (y * x);
         
         pos = Vector3.zero;
-        pos.x = (offsetPos.x * (float)(i - System.Math.Floor ((double)(x / 2.0f)))) + bonusBase.transform.localPosition.x;
-        pos.y = (offsetPos.y * -(float)(y - System.Math.Floor ((double)(bonusTotalY / 2.0f)))) + bonusBase.transform.localPosition.y;
+        pos.x = (offsetPos.x * (float)(i - System.Math.Floor (x / 2.0f))) + bonusBase.transform.localPosition.x;
+        pos.y = (offsetPos.y * -(float)(y - System.Math.Floor (bonusTotalY / 2.0f))) + bonusBase.transform.localPosition.y;
         pos.z = offsetPos.z;
         
         bonusList [count].transform.parent = bonusBase.transform.parent;
@@ -214,7 +214,7 @@ public class LoginBonus : MonoBehaviour {
           pos.z = -100.0f;
           bonusParticle.transform.localPosition = pos;
           presentBonus (items [count]);
-          if (items [count] != 0) {
+          if (items [count] != Items.None) {
             particleFlag = true;
           }
         } else {
@@ -223,7 +223,7 @@ public class LoginBonus : MonoBehaviour {
         }
         
         if (count < items.Count) {
-          if (items [count] == 0) {
+          if (items [count] == Items.None) {
             bonusList [count].icon.gameObject.SetActive (false);
           } else {
             bonusList [count].icon.gameObject.SetActive (true);
